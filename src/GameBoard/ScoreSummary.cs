@@ -1,0 +1,13 @@
+namespace AbyssMatchFever.Engine.GameBoard
+{
+    /// <summary>
+    /// Holds no data.
+    /// </summary>
+    public class ScoreSummary
+    {
+        public ScoreSummary()
+        {
+
+        }
+    }
+}

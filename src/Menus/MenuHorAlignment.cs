@@ -1,0 +1,7 @@
+namespace AbyssMatchFever.Engine.Menus
+{
+    /// <summary>
+    /// Horizontal placement choices for menu items.
+    /// </summary>
+    public enum MenuHorAlignment {  Left, Center, Right };
+}
