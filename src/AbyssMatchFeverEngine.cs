@@ -1,4 +1,5 @@
 using AbyssMatchFever.Engine.ActionBar;
+using AbyssMatchFever.Engine.EventArgs;
 using AbyssMatchFever.Engine.GameBoard;
 using AbyssMatchFever.Engine.Menus;
 using AbyssMatchFever.Engine.StatusBar;

@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -27,7 +28,7 @@ namespace AbyssMatchFever.Engine
             _engine = engine;
         }
 
-        public virtual void Initialize(object[] args)
+        public virtual void Initialize(params object[] args)
         {
         }
 

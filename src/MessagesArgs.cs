@@ -1,4 +1,4 @@
-namespace AbyssMatchFever.Engine
+namespace AbyssMatchFever.Engine.EventArgs
 {
 	/// <summary>
 	/// Envelope for engine messages. Handlers match on From and Title. Args is optional and may be

@@ -1,4 +1,3 @@
-using AbyssMatchFever.Engine.Resources;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

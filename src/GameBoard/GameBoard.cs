@@ -1,4 +1,4 @@
-using AbyssMatchFever.Engine.Scoring;
+using AbyssMatchFever.Engine.EventArgs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,8 +116,8 @@ namespace AbyssMatchFever.Engine.GameBoard
                 int tileTexNum = r.Next(0, tileTexts.Length);
                 string tileText = tileTexts[tileTexNum];
 
-                emptyTileSlots[randCol].SetTile(_engine.TileFactory.CreateTile(tileText));
-                emptyTileSlots[randRow].SetTile(_engine.TileFactory.CreateTile(tileText));
+                emptyTileSlots[randCol].SetTile((ITile)_engine.TileFactory.CreateTile(tileText));
+                emptyTileSlots[randRow].SetTile((ITile)_engine.TileFactory.CreateTile(tileText));
 
                 // The higher index is removed first so that the lower index still points at the
                 // same slot.
@@ -256,8 +256,8 @@ namespace AbyssMatchFever.Engine.GameBoard
                     // The matched slots hold poof tiles until their IsPoofComplete is true. Update
                     // then clears them and runs gravity. Until then the slots count as occupied,
                     // both for paths and for the game-over count.
-                    selectedTileSlots[0].SetTile(_engine.TileFactory.CreatePoof(gameTime.TotalGameTime));
-                    selectedTileSlots[1].SetTile(_engine.TileFactory.CreatePoof(gameTime.TotalGameTime));
+                    selectedTileSlots[0].SetTile((ITile)_engine.TileFactory.CreatePoof(gameTime.TotalGameTime));
+                    selectedTileSlots[1].SetTile((ITile)_engine.TileFactory.CreatePoof(gameTime.TotalGameTime));
 
                     _engine.TileFactory.CreateConnector(FindPath(selectedTileSlots[0].Position, selectedTileSlots[1].Position, new Stack<Vector2>(), 2));
                     var t2 = new Connector(_engine, FindPath(selectedTileSlots[0].Position, selectedTileSlots[1].Position, new Stack<Vector2>(), 2));

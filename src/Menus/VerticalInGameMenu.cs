@@ -1,7 +1,4 @@
 using AbyssMatchFever.Engine.GameBoard;
-using AbyssMatchFever.Engine.GameLogic;
-using AbyssMatchFever.Engine.Resources;
-using AbyssMatchFever.Engine.Services;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
