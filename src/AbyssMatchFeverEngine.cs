@@ -110,6 +110,7 @@ namespace AbyssMatchFever.Engine
             ((GameObject)_actionBar).Initialize(null);
             CreateEndLevelMenu();
             CreateEndGameMenu();
+            CreatFullscreenToggle();
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using AbyssMatchFever.Engine;
+using AbyssMatchFever.Engine.EventArgs;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
@@ -52,6 +53,20 @@ namespace AbyssMatchFever
             var font = Content.Load<SpriteFont>("Font");
             var levels = JsonConvert.DeserializeObject<LevelOptions[]>(File.ReadAllText(Path.Combine(root, "levels.json")));
             Engine = new AbyssMatchFeverEngine(textures, sounds, GraphicsDevice, font, levels);
+            Engine.OnMessage += Message;
+        }
+
+        /// <summary>
+        /// The engine's "Full Screen" checkbox switches full screen on and off; the back buffer
+        /// keeps its size, so the engine's layout stays right.
+        /// </summary>
+        private void Message(MessagesArgs msgArgs)
+        {
+            if (msgArgs.From == "fullscreenToggle" && (msgArgs.Title == "fullscreenon" || msgArgs.Title == "fullscreenoff"))
+            {
+                _graphics.IsFullScreen = msgArgs.Title == "fullscreenon";
+                _graphics.ApplyChanges();
+            }
         }
 
         protected override void Update(GameTime gameTime)
