@@ -82,6 +82,7 @@ namespace AbyssMatchFever.Engine.GameBoard
 
             _timeLimit = timeLimit;
             _timeElapsed = null;
+            _lastBroadcastTime = 0;
 
             _engine.DispatchEvent("gameboard", "all", "timechanged", new object[] { _timeLimit });
 
