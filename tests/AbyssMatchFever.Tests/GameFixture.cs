@@ -27,7 +27,7 @@ namespace AbyssMatchFever.Tests
         public AbyssMatchFeverGame Game { get; } = new AbyssMatchFeverGame();
         public AbyssMatchFeverEngine Engine => Game.Engine;
         public List<MessagesArgs> Messages { get; } = new List<MessagesArgs>();
-        public TimeSpan Now { get; private set; }
+        TimeSpan Now { get; set; }
 
         public GameFixture()
         {
@@ -54,12 +54,10 @@ namespace AbyssMatchFever.Tests
 
         public IEnumerable<object[]> Sent(string title) => Messages.Where(m => m.Title == title).Select(m => m.Args);
 
-        public GameTime Step(double seconds = 0.1)
+        public void Step(double seconds = 0.1)
         {
             Now += TimeSpan.FromSeconds(seconds);
-            var gameTime = new GameTime(Now, TimeSpan.FromSeconds(seconds));
-            Engine.Update(gameTime);
-            return gameTime;
+            Engine.Update(new GameTime(Now, TimeSpan.FromSeconds(seconds)));
         }
 
         /// <summary>
