@@ -12,7 +12,7 @@ namespace AbyssMatchFever
 {
     /// <summary>
     /// Loads the content, creates the engine and drives its Update and Draw in the default 800x480
-    /// window.
+    /// back buffer, full screen as the engine's "Full Screen" checkbox starts.
     /// </summary>
     public class AbyssMatchFeverGame : Game
     {
@@ -24,6 +24,7 @@ namespace AbyssMatchFever
         public AbyssMatchFeverGame()
         {
             _graphics = new GraphicsDeviceManager(this);
+            _graphics.IsFullScreen = true;
             Content.RootDirectory = "Content";
             IsMouseVisible = true;
         }

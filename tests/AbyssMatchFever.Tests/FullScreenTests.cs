@@ -15,6 +15,7 @@ namespace AbyssMatchFever.Tests
         public void TheFullScreenCheckboxTogglesFullScreen()
         {
             var graphics = (GraphicsDeviceManager)game.Game.Services.GetService(typeof(IGraphicsDeviceManager));
+            Assert.True(graphics.IsFullScreen);
             game.Messages.Clear();
 
             game.Click(new Point(20, 135));
