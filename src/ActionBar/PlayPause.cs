@@ -40,7 +40,7 @@ namespace AbyssMatchFever.Engine.ActionBar
             _playTexture = _engine.GetTexture("play_btn");
             _playTexturePress = _engine.GetTexture("play_btn_press");
             _pauseTexture = _engine.GetTexture("pause_btn");
-            _pauseTexturePress = _engine.GetTexture("play_btn_press");
+            _pauseTexturePress = _engine.GetTexture("pause_btn_press");
         }
 
         public override void Initialize(object[] args)
@@ -90,7 +90,7 @@ namespace AbyssMatchFever.Engine.ActionBar
             {
                 // While not ACTIVE it shows a play face.
                 if (_btnDown)
-                    drawArgs.SpriteBatch.Draw(_playTexture,
+                    drawArgs.SpriteBatch.Draw(_playTexturePress,
                         new Rectangle(
                             _x,
                             _y,
@@ -98,7 +98,7 @@ namespace AbyssMatchFever.Engine.ActionBar
                             _tileSize),
                         Color.White);
                 else
-                    drawArgs.SpriteBatch.Draw(_playTexturePress,
+                    drawArgs.SpriteBatch.Draw(_playTexture,
                         new Rectangle(
                             _x,
                             _y,

@@ -174,10 +174,12 @@ namespace AbyssMatchFever.Tests
 
             game.Click(GameFixture.PlayButton);
             Assert.Equal(GameState.PAUSED, game.State);
+            Assert.Equal(new Color(20, 100, 30), game.Pixel(768, 32));
             var elapsed = GameFixture.Field<TimeSpan?>(game.Board, "_timeElapsed");
             game.Step(5);
             Assert.Equal(elapsed, GameFixture.Field<TimeSpan?>(game.Board, "_timeElapsed"));
             Assert.Equal(Background, game.Pixel(48, 48));
+            Assert.Equal(new Color(40, 160, 60), game.Pixel(768, 32));
 
             game.Click(GameFixture.PlayButton);
             Assert.Equal(GameState.ACTIVE, game.State);
