@@ -100,14 +100,9 @@ namespace AbyssMatchFever.Engine.Menus
 
         public override void Click(TouchEvent eventArgs)
         {
-            // The click point is converted the same way as the click area's origin so the two can
-            // be compared.
-            var vectorLocation = new Vector2(_engine.ConvertHorizontalNativePixelToScreen((int)eventArgs.Location.X),
-                _engine.ConvertVerticalNativePixelToScreen((int)eventArgs.Location.Y));
-
             // SetPosition must run before the first click, since the click area has no value until
-            // then.
-            if (!_pressed && _clickArea.Value.Contains(vectorLocation))
+            // then. The click point and the click area are both in screen pixels.
+            if (!_pressed && _clickArea.Value.Contains(eventArgs.Location))
             {
                 _pressed = true;
                 _lastClick = eventArgs.GameTime.TotalGameTime;
@@ -151,8 +146,8 @@ namespace AbyssMatchFever.Engine.Menus
             _position = new Vector2(
                 _engine.ConvertHorizontalNativePixelToScreen(x),
                 _engine.ConvertVerticalNativePixelToScreen(y));
-            // The click area uses the unconverted x and y and the unscaled text size.
-            _clickArea = new Rectangle(x, y, (int)_font.MeasureString(_text).X, (int)_font.MeasureString(_text).Y);
+            // The click area covers the text as drawn: at the converted position, at the font scale.
+            _clickArea = new Rectangle((int)_position.Value.X, (int)_position.Value.Y, (int)(_font.MeasureString(_text).X * _fontScale), (int)(_font.MeasureString(_text).Y * _fontScale));
         }
     }
 }

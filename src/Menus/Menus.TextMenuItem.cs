@@ -59,7 +59,7 @@ namespace AbyssMatchFever.Engine.Menus
         public override void Draw(DrawArgs drawArgs)
         {
             drawArgs.SpriteBatch.DrawString(_font, _text,
-                new Vector2(_x, _y),
+                _position,
                 Color.Black,
                 0,
                 Vector2.Zero,
@@ -81,8 +81,8 @@ namespace AbyssMatchFever.Engine.Menus
         }
 
         /// <summary>
-        /// Draws at the aligned native coordinates; the converted position is stored but not used
-        /// by Draw.
+        /// Aligns in native coordinates; Draw uses the aligned position converted to screen
+        /// pixels.
         /// </summary>
         public void SetPosition(int x, int y, int availableWidth)
         {

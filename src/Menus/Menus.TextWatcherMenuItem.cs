@@ -94,8 +94,8 @@ namespace AbyssMatchFever.Engine.Menus
 
         public void SetPosition(int x, int y, int availableWidth)
         {
-            // Unlike TextMenuItem, this item converts its coordinates before storing them, and
-            // Draw uses them as they are.
+            // This item converts its coordinates before storing them, and Draw uses them as they
+            // are.
             _y = _engine.ConvertVerticalNativePixelToScreen(y);
 
             var lineWidth = GetWidth();

@@ -212,11 +212,7 @@ namespace AbyssMatchFever.Engine.Menus
 					_drawY = _engine.ConvertVerticalNativePixelToScreen(startY + (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value) + (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value));
 					// Draw sizes are computed in native pixels, then converted to screen pixels,
 					// so _drawRec is in screen space while _x and _y stay native.
-					_drawHeight = _engine.ConvertVerticalNativePixelToScreen((GetContentHeight())
-						- (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value)
-						- (_pixelMarginBottom == null ? _pixelMargin : _pixelMarginBottom.Value)
-						- (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value)
-						- (_boarderWidthBottom == null ? _boarderWidth : _boarderWidthBottom.Value));
+					_drawHeight = _engine.ConvertVerticalNativePixelToScreen(GetContentHeight());
 
 					break;
 				case MenuVertAlignment.Top:
@@ -262,11 +258,7 @@ namespace AbyssMatchFever.Engine.Menus
 				case MenuVertAlignment.Center:
 					var startY = (int)((_engine.NativeViewPortHeight - GetContentHeight()) / 2);
 					_y = startY + (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value) + (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value);
-					_drawHeight = _engine.ConvertVerticalNativePixelToScreen((GetContentHeight())
-						- (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value)
-						- (_pixelMarginBottom == null ? _pixelMargin : _pixelMarginBottom.Value)
-						- (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value)
-						- (_boarderWidthBottom == null ? _boarderWidth : _boarderWidthBottom.Value));
+					_drawHeight = _engine.ConvertVerticalNativePixelToScreen(GetContentHeight());
 
 					break;
 				case MenuVertAlignment.Top:
@@ -331,9 +323,14 @@ namespace AbyssMatchFever.Engine.Menus
 		{
 			int itemY = _y + (_pixelPaddingTop == null ? _pixelPadding : _pixelPaddingTop.Value);
 			int itemX = _x + (_pixelPaddingLeft == null ? _pixelPadding : _pixelPaddingLeft.Value);
-			// Item width is the full tile span less right padding only; the left padding and
-			// margins are not subtracted.
-			int width = _engine.NativeViewPortWidth / _screenCols * _tileWidth - (_pixelPaddingRight == null ? _pixelPadding : _pixelPaddingRight.Value);
+			// Item width is the full tile span less the margins, borders and paddings on both sides.
+			int width = _engine.NativeViewPortWidth / _screenCols * _tileWidth
+				- (_pixelMarginLeft == null ? _pixelMargin : _pixelMarginLeft.Value)
+				- (_pixelMarginRight == null ? _pixelMargin : _pixelMarginRight.Value)
+				- (_boarderWidthLeft == null ? _boarderWidth : _boarderWidthLeft.Value)
+				- (_boarderWidthRight == null ? _boarderWidth : _boarderWidthRight.Value)
+				- (_pixelPaddingLeft == null ? _pixelPadding : _pixelPaddingLeft.Value)
+				- (_pixelPaddingRight == null ? _pixelPadding : _pixelPaddingRight.Value);
 
 			foreach (var item in _menuItems)
 			{
@@ -346,7 +343,8 @@ namespace AbyssMatchFever.Engine.Menus
 
 		public override void Draw(DrawArgs drawArgs)
 		{
-			drawArgs.SpriteBatch.Draw(_backgroundText, _drawRec, Color.White);
+			if (_backgroundText != null)
+				drawArgs.SpriteBatch.Draw(_backgroundText, _drawRec, Color.White);
 		}
 	}
 }

@@ -1,4 +1,10 @@
+using AbyssMatchFever.Engine;
+using AbyssMatchFever.Engine.EventArgs;
+using AbyssMatchFever.Engine.Menus;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -27,6 +33,22 @@ namespace AbyssMatchFever.Tests
             Assert.Equal("fullscreenon", game.Messages.Last(m => m.From == "fullscreenToggle").Title);
             Assert.True(graphics.IsFullScreen);
             Assert.Equal(800, game.Game.GraphicsDevice.PresentationParameters.BackBufferWidth);
+        }
+
+        [Fact]
+        public void TheCheckboxTakesClicksOnItsTextAsDrawnOnAScaledScreen()
+        {
+            var engine = GameFixture.EngineFor(1600, 960);
+            var titles = new List<string>();
+            engine.OnMessage += m => titles.Add(m.Title);
+            var checkbox = new TextCheckbox(engine);
+            checkbox.Initialize("Full Screen", GameFixture.Field<SpriteFont>(game.Engine, "_font"), true,
+                new MessageDescription { Title = "fullscreenon" }, new MessageDescription { Title = "fullscreenoff" });
+            checkbox.SetPosition(15, 128, 128);
+
+            checkbox.Click(new TouchEvent { Location = new Vector2(40, 270), GameTime = new GameTime(TimeSpan.FromSeconds(1), TimeSpan.Zero) });
+
+            Assert.Equal(new[] { "fullscreenoff" }, titles);
         }
     }
 }

@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 
 namespace AbyssMatchFever.Tests
@@ -124,20 +125,35 @@ namespace AbyssMatchFever.Tests
             Match(0, 0, 1, 0);
         }
 
-        public Color Pixel(int x, int y)
+        public Color Pixel(int x, int y) => Frame(Engine)[y * 800 + x];
+
+        /// <summary>
+        /// The 800x480 picture that an engine draws over white, row by row.
+        /// </summary>
+        public Color[] Frame(AbyssMatchFeverEngine engine)
         {
             var device = Game.GraphicsDevice;
             _target ??= new RenderTarget2D(device, 800, 480);
             _batch ??= new SpriteBatch(device);
             device.SetRenderTarget(_target);
-            device.Clear(Color.Black);
+            device.Clear(Color.White);
             _batch.Begin();
-            Engine.Draw(new GameTime(Now, TimeSpan.Zero), _batch);
+            engine.Draw(new GameTime(Now, TimeSpan.Zero), _batch);
             _batch.End();
             device.SetRenderTarget(null);
-            var data = new Color[1];
-            _target.GetData(0, new Rectangle(x, y, 1, 1), data, 0, 1);
-            return data[0];
+            var data = new Color[800 * 480];
+            _target.GetData(data);
+            return data;
+        }
+
+        /// <summary>
+        /// An engine laid out for a screen of the given size, with no game objects of its own.
+        /// </summary>
+        public static AbyssMatchFeverEngine EngineFor(int width, int height)
+        {
+            var engine = (AbyssMatchFeverEngine)RuntimeHelpers.GetUninitializedObject(typeof(AbyssMatchFeverEngine));
+            typeof(AbyssMatchFeverEngine).GetMethod("CalculateViewPort", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(engine, new object[] { width, height });
+            return engine;
         }
 
         /// <summary>

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using Xunit;
 using static AbyssMatchFever.Engine.GravityDirection;
 
@@ -92,11 +91,36 @@ namespace AbyssMatchFever.Tests
         [InlineData(800, 960, 64, 16, 256)]
         public void TheViewportScalesByTheSmallerRatioAndCentresTheBoard(int width, int height, int tileSize, int horizontalOffset, int verticalOffset)
         {
-            var engine = (AbyssMatchFeverEngine)RuntimeHelpers.GetUninitializedObject(typeof(AbyssMatchFeverEngine));
-            typeof(AbyssMatchFeverEngine).GetMethod("CalculateViewPort", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(engine, new object[] { width, height });
+            var engine = GameFixture.EngineFor(width, height);
             Assert.Equal(tileSize, engine.TileSize);
             Assert.Equal(horizontalOffset, engine.HorizontalOffset);
             Assert.Equal(verticalOffset, engine.VerticalOffset);
+        }
+
+        /// <summary>
+        /// On a screen of half the native size, a menu with a margin draws its background around
+        /// its items, and the items at screen pixels; a menu with no background draws too.
+        /// </summary>
+        [Fact]
+        public void AMenuDrawsItsItemsOnItsBackgroundOnAScaledScreen()
+        {
+            var engine = GameFixture.EngineFor(400, 240);
+            var item = new TextMenuItem(engine);
+            var menu = new VerticalInGameMenu(engine);
+            var bare = new VerticalInGameMenu(engine);
+            foreach (var part in new GameObject[] { menu, bare, item })
+                part.SystemSetup();
+            item.Initialize(GameFixture.Field<SpriteFont>(game.Engine, "_font"), "Game Over");
+            menu.Initialize(new object[] { new Dictionary<string, object> { { "tileWidth", 4 }, { "margin", 10 }, { "backgroundTexture", game.Engine.GetTexture("Menu") }, { "items", new List<IMenuItem> { item } } } });
+            bare.Initialize(new object[] { new Dictionary<string, object> { { "tileWidth", 4 } } });
+
+            var frame = game.Frame(engine);
+
+            var ink = Enumerable.Range(0, frame.Length).Where(i => frame[i].R < 128).Select(i => new Point(i % 800, i / 800)).ToList();
+            var back = Enumerable.Range(0, frame.Length).Where(i => frame[i] == Color.BlanchedAlmond).Select(i => new Point(i % 800, i / 800)).ToList();
+            var drawn = new Rectangle(back.Min(p => p.X), back.Min(p => p.Y), back.Max(p => p.X) - back.Min(p => p.X), back.Max(p => p.Y) - back.Min(p => p.Y));
+            Assert.NotEmpty(ink);
+            Assert.All(ink, p => Assert.True(drawn.Contains(p), p + " lies outside " + drawn));
         }
 
         [Fact]
