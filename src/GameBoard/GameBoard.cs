@@ -261,7 +261,6 @@ namespace AbyssMatchFever.Engine.GameBoard
                     selectedTileSlots[1].SetTile((ITile)_engine.TileFactory.CreatePoof(gameTime.TotalGameTime));
 
                     _engine.TileFactory.CreateConnector(FindPath(selectedTileSlots[0].Position, selectedTileSlots[1].Position, new Stack<Vector2>(), 2));
-                    var t2 = new Connector(_engine, FindPath(selectedTileSlots[0].Position, selectedTileSlots[1].Position, new Stack<Vector2>(), 2));
 
                     tilesMatched = true;
 
@@ -609,7 +608,8 @@ namespace AbyssMatchFever.Engine.GameBoard
 
         /// <summary>
         /// Play only resumes from PAUSED, and pause only applies while ACTIVE. A reshuffle request
-        /// is obeyed in any state, and its sender is not checked.
+        /// is obeyed in any state, and its sender is not checked; like every reshuffle, it repeats
+        /// until a move exists.
         /// </summary>
         public void Message(MessagesArgs msgArgs)
         {
@@ -634,6 +634,10 @@ namespace AbyssMatchFever.Engine.GameBoard
             if (msgArgs.Title == "reshuffleclicked")
             {
                 ReShuffle();
+                while (!CheckForValidMoves())
+                {
+                    ReShuffle();
+                }
             }
         }
     }
