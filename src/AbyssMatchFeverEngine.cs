@@ -338,7 +338,7 @@ namespace AbyssMatchFever.Engine
         public void Update(GameTime gameTime)
         {
             // Mouse input only raises an event while the left button is held, so _previousMouse
-            // only ever holds an earlier pressed state.
+            // holds the earlier frame of the same press, and a release clears it.
             if (Mouse.GetState().LeftButton == ButtonState.Pressed)
             {
                 var mousePress = TouchEvent.Parse(Mouse.GetState(), this);
@@ -347,6 +347,8 @@ namespace AbyssMatchFever.Engine
                 OnClick?.Invoke(mousePress);
                 _previousMouse = mousePress;
             }
+            else
+                _previousMouse = null;
             var touchState = TouchPanel.GetState();
             foreach (var touch in touchState)
             {
