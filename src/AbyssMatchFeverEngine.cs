@@ -23,8 +23,8 @@ namespace AbyssMatchFever.Engine
     public class AbyssMatchFeverEngine : IMatchFeverEngine
     {
 		/// <summary>
-		/// Guarded by the constructor, which refuses to run while this is non-null. Nothing shown
-		/// assigns it, so that guard never trips here.
+		/// Guarded by the constructor, which refuses to run while this is non-null. Nothing assigns
+		/// it, so that guard never trips.
 		/// </summary>
 		public static AbyssMatchFeverEngine Engine { get; protected set; } = null;
 

@@ -1,7 +1,7 @@
 namespace AbyssMatchFever.Engine
 {
     /// <summary>
-    /// Holds only a static Engine property. Nothing shown sets it.
+    /// Holds only a static Engine property. Nothing sets it.
     /// </summary>
     public class MatchFeverEngine
     {

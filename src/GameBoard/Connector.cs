@@ -69,7 +69,7 @@ namespace AbyssMatchFever.Engine.GameBoard
 			}
 		}
 
-		#region C
+		#region Protected Methods
 		protected List<Rectangle> ConvertPath(List<Vector2> path)
 		{
 			if (path == null || path.Count < 2)

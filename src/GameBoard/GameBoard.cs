@@ -88,8 +88,8 @@ namespace AbyssMatchFever.Engine.GameBoard
 
             Random r = new Random();
 
-            int randCol;
-            int randRow;
+            int firstIndex;
+            int secondIndex;
 
             var emptyTileSlots = _tileSlots.Select(kp => kp.Value).ToList();
 
@@ -101,36 +101,36 @@ namespace AbyssMatchFever.Engine.GameBoard
 
             // Each pass fills two different slots with the same texture, so every tile type on the
             // board comes in pairs. The loop relies on an even slot count. With one slot left,
-            // randCol and randRow would both be 0, and the second RemoveAt would fail.
+            // firstIndex and secondIndex would both be 0, and the second RemoveAt would fail.
             while (emptyTileSlots.Count > 0)
             {
-                randCol = r.Next(0, emptyTileSlots.Count);
-                randRow = r.Next(0, emptyTileSlots.Count);
+                firstIndex = r.Next(0, emptyTileSlots.Count);
+                secondIndex = r.Next(0, emptyTileSlots.Count);
 
-                // This keeps the two picks apart. If both hit the last index, randRow wraps to 0.
-                if (randCol == randRow)
+                // Keeps the two picks apart. If both hit the last index, secondIndex wraps to 0.
+                if (firstIndex == secondIndex)
                 {
-                    randRow++;
-                    if (randRow >= emptyTileSlots.Count) randRow = 0;
+                    secondIndex++;
+                    if (secondIndex >= emptyTileSlots.Count) secondIndex = 0;
                 }
 
                 int tileTexNum = r.Next(0, tileTexts.Length);
                 string tileText = tileTexts[tileTexNum];
 
-                emptyTileSlots[randCol].SetTile((ITile)_engine.TileFactory.CreateTile(tileText));
-                emptyTileSlots[randRow].SetTile((ITile)_engine.TileFactory.CreateTile(tileText));
+                emptyTileSlots[firstIndex].SetTile((ITile)_engine.TileFactory.CreateTile(tileText));
+                emptyTileSlots[secondIndex].SetTile((ITile)_engine.TileFactory.CreateTile(tileText));
 
                 // The higher index is removed first so that the lower index still points at the
                 // same slot.
-                if (randRow > randCol)
+                if (secondIndex > firstIndex)
                 {
-                    emptyTileSlots.RemoveAt(randRow);
-                    emptyTileSlots.RemoveAt(randCol);
+                    emptyTileSlots.RemoveAt(secondIndex);
+                    emptyTileSlots.RemoveAt(firstIndex);
                 }
                 else
                 {
-                    emptyTileSlots.RemoveAt(randCol);
-                    emptyTileSlots.RemoveAt(randRow);
+                    emptyTileSlots.RemoveAt(firstIndex);
+                    emptyTileSlots.RemoveAt(secondIndex);
                 }
             }
 
@@ -179,20 +179,20 @@ namespace AbyssMatchFever.Engine.GameBoard
 
         public void ReShuffle()
         {
-            // Despite its name, this list holds the slots that have tiles. The same tiles are
-            // dealt back into those same slots, so empty slots and the tile count do not change.
-            List<ITileSlot> emptyTileSlots = _tileSlots.Select(x => x.Value).Where(x => x.HasTile).ToList();
-            List<ITile> tilesToReplace = emptyTileSlots.Select(t => t.Tile).ToList();
+            // The same tiles are dealt back into the slots that hold them, so empty slots and the
+            // tile count do not change.
+            List<ITileSlot> filledTileSlots = _tileSlots.Select(x => x.Value).Where(x => x.HasTile).ToList();
+            List<ITile> tilesToReplace = filledTileSlots.Select(t => t.Tile).ToList();
 
             var r = new Random();
 
-            foreach (ITileSlot t in emptyTileSlots) t.Clear();
+            foreach (ITileSlot t in filledTileSlots) t.Clear();
 
             foreach (ITile tile in tilesToReplace)
             {
-                int rnd = r.Next(0, emptyTileSlots.Count);
-                emptyTileSlots[rnd].SetTile(tile);
-                emptyTileSlots.RemoveAt(rnd);
+                int rnd = r.Next(0, filledTileSlots.Count);
+                filledTileSlots[rnd].SetTile(tile);
+                filledTileSlots.RemoveAt(rnd);
             }
 
             _engine.DispatchEvent("gameboard", "all", "reshuffle", null);

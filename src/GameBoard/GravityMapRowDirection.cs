@@ -16,10 +16,10 @@ namespace AbyssMatchFever.Engine.GameBoard
 
         public GravityDirection GetDirection(Vector2 position)
         {
-            var x = (int)position.Y;
+            var y = (int)position.Y;
 
             // Rows outside the array get NONE rather than an exception.
-            return (x >= 0 && x < _directions.Length) ? _directions[x] : GravityDirection.NONE;
+            return (y >= 0 && y < _directions.Length) ? _directions[y] : GravityDirection.NONE;
         }
     }
 }
