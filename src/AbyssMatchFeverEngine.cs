@@ -252,8 +252,8 @@ namespace AbyssMatchFever.Engine
         /// </summary>
         protected void CalculateViewPort(int actualWidth, int actualHeight) 
         {
-            var widthRatio = (float)actualWidth / (float)NativeViewPortWidth;
-            var heightRatio = (float)actualHeight / (float)NativeViewPortHeight;
+            var widthRatio = (float)actualWidth / NativeViewPortWidth;
+            var heightRatio = (float)actualHeight / NativeViewPortHeight;
             ViewPortWidth = actualWidth;
             ViewPortHeight = actualHeight;
             HeightRatio = heightRatio;
@@ -277,7 +277,7 @@ namespace AbyssMatchFever.Engine
                 VerticalOffset = (int)(0.25 * TileSize);
                 var gameBoardWidth = NativeViewPortWidth * heightRatio;
                 var blankWidth = (int)(actualWidth - gameBoardWidth);
-                var sideOffset = (int)((double)blankWidth / 2.0);
+                var sideOffset = (int)(blankWidth / 2.0);
                 HorizontalOffset = VerticalOffset + sideOffset;
             }
             else
@@ -286,7 +286,7 @@ namespace AbyssMatchFever.Engine
                 HorizontalOffset = (int)(0.25 * TileSize);
                 var gameBoardHeight = NativeViewPortHeight * widthRatio;
                 var blankHeight = (int)(actualHeight - gameBoardHeight);
-                var topOffset = (int)((double)blankHeight / 2.0);
+                var topOffset = (int)(blankHeight / 2.0);
                 VerticalOffset = HorizontalOffset + topOffset;
             }
         }
@@ -385,7 +385,6 @@ namespace AbyssMatchFever.Engine
                 {
                     // The level counter is reset to 0 so that StartNextLevel's increment lands on
                     // level 1. The "levelchanged" message sent below therefore still carries 0.
-                    _game = 1;
                     _gameStarted = true;
                     _gameRunning = true;
                     _endGameMenu.Visible = false;
@@ -422,9 +421,9 @@ namespace AbyssMatchFever.Engine
             if (msgArgs.Args == null || msgArgs.Args.Length < 1)
                 return;
 
-            if (msgArgs?.Title == "gameover" && msgArgs?.Args[0] is GameOverArgs)
+            if (msgArgs.Title == "gameover" && msgArgs.Args[0] is GameOverArgs)
             {
-                GameOverAction(msgArgs?.Args[0] as GameOverArgs);
+                GameOverAction(msgArgs.Args[0] as GameOverArgs);
             }
         }
 

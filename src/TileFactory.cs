@@ -54,7 +54,7 @@ namespace AbyssMatchFever.Engine
         {
             // Bursts share one pool key with the texture name, so a tile texture named "Poof"
             // would mix into this pool.
-            var textureName = "Poof";
+            var textureName = GameBoard.Poof.TextureName;
             if (!_readyObjects.ContainsKey(textureName))
                 _readyObjects.Add(textureName, new List<GameObject>());
 
@@ -71,7 +71,6 @@ namespace AbyssMatchFever.Engine
                 return objInactive;
             }
 
-            var tex = _engine.GetTexture(textureName);
             GameObject newObj = new GameBoard.Poof(_engine, span);
             newObj.Initialize(span);
             newObj.SystemSetup();
@@ -99,7 +98,6 @@ namespace AbyssMatchFever.Engine
                 return objInactive;
             }
 
-            var tex = _engine.GetTexture(textureName);
             GameObject newObj = new GameBoard.Connector(_engine, path);
             newObj.Initialize(path);
             newObj.SystemSetup();

@@ -29,22 +29,16 @@ namespace AbyssMatchFever.Engine
         
         public static TouchEvent Parse(TouchLocation touch, IMatchFeverEngine engine)
         {
-
-            TouchEvent te;
-
-            
-                te = new TouchEvent
-                {
-                    Location = touch.Position,
-                    NativeLocation = new Vector2(
-                        engine.ConvertHorizontalNativePixelToScreen((int)touch.Position.X),
-                        engine.ConvertVerticalNativePixelToScreen((int)touch.Position.Y)),
-                    TouchState = touch.State,
-                    Presure = touch.Pressure,
-                    Previous = null
-                };
-                
-            return te;
+            return new TouchEvent
+            {
+                Location = touch.Position,
+                NativeLocation = new Vector2(
+                    engine.ConvertHorizontalNativePixelToScreen((int)touch.Position.X),
+                    engine.ConvertVerticalNativePixelToScreen((int)touch.Position.Y)),
+                TouchState = touch.State,
+                Presure = touch.Pressure,
+                Previous = null
+            };
         }
 
 
@@ -54,25 +48,17 @@ namespace AbyssMatchFever.Engine
         /// </summary>
         public static TouchEvent Parse(MouseState state, IMatchFeverEngine engine)
         {
-
-            TouchEvent te;
-
-
-
-                te = new TouchEvent
-                {
-                    Location = state.Position.ToVector2(),
-                    //convert back to View Port Space
-                    NativeLocation = new Vector2(
-                        engine.ConvertHorizontalNativePixelToScreen(state.Position.X),
-                        engine.ConvertVerticalNativePixelToScreen(state.Position.Y)),
-                    TouchState = state.LeftButton == ButtonState.Pressed ? TouchLocationState.Pressed : TouchLocationState.Released,
-                    Presure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
-                    Previous = null
-                };
-            
-
-            return te;
+            return new TouchEvent
+            {
+                Location = state.Position.ToVector2(),
+                //convert back to View Port Space
+                NativeLocation = new Vector2(
+                    engine.ConvertHorizontalNativePixelToScreen(state.Position.X),
+                    engine.ConvertVerticalNativePixelToScreen(state.Position.Y)),
+                TouchState = state.LeftButton == ButtonState.Pressed ? TouchLocationState.Pressed : TouchLocationState.Released,
+                Presure = state.LeftButton == ButtonState.Pressed ? 1 : 0,
+                Previous = null
+            };
         }
 
     }

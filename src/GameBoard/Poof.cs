@@ -37,7 +37,7 @@ namespace AbyssMatchFever.Engine.GameBoard
             // The first argument must be a boxed TimeSpan; anything else throws below.
             if (args.Length != 0 && args[0] is TimeSpan)
             {
-                _timeCreated = (args[0] as TimeSpan?).Value;
+                _timeCreated = (TimeSpan)args[0];
                 // The TimeSpan constructor normalises overflowing milliseconds, so 900 ms plus 150
                 // gives 1 s 50 ms.
                 _timeComplete = new TimeSpan(_timeCreated.Days,

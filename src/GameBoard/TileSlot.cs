@@ -19,7 +19,7 @@ namespace AbyssMatchFever.Engine.GameBoard
         {
             get
             {
-                return (Tile == null ? false : true);
+                return Tile != null;
             }
         }
 

@@ -31,7 +31,7 @@ namespace AbyssMatchFever.Engine.Menus
 
         public TextCheckbox(IMatchFeverEngine engine) : base(engine)
         {
-            _fontScale = (float)_engine.TileSize / (float)_engine.NativeTileWidth;
+            _fontScale = (float)_engine.TileSize / _engine.NativeTileWidth;
         }
 
         public override void Initialize(params object[] args)
@@ -54,11 +54,11 @@ namespace AbyssMatchFever.Engine.Menus
                     {
                         if(!_onColor.HasValue)
                         {
-                            _onColor = (arg as Color?).Value;
+                            _onColor = (Color)arg;
                         }
                         else
                         {
-                            _offColor = (arg as Color?).Value;
+                            _offColor = (Color)arg;
                         }
                     }
                     else if(arg is MessageDescription)
@@ -73,7 +73,7 @@ namespace AbyssMatchFever.Engine.Menus
                     else if(arg is Boolean)
                     {
                         // A bool argument sets the starting state without sending any message.
-                        _active = (arg as bool?).Value;
+                        _active = (bool)arg;
                     }
                 }
 

@@ -44,7 +44,7 @@ namespace AbyssMatchFever.Engine.Menus
                 else if(arg is MenuHorAlignment)
                 {
                     // Alignment defaults to Left when none is passed.
-                    align = (arg as MenuHorAlignment?).Value;
+                    align = (MenuHorAlignment)arg;
                 }
             }
 
@@ -53,7 +53,7 @@ namespace AbyssMatchFever.Engine.Menus
 
             // The scale is set only after a font and text were found, so a failed Initialize
             // leaves it at 1.
-            _fontScale = (float)_engine.TileSize / (float)_engine.NativeTileWidth;
+            _fontScale = (float)_engine.TileSize / _engine.NativeTileWidth;
         }
 
         public override void Draw(DrawArgs drawArgs)

@@ -46,11 +46,11 @@ namespace AbyssMatchFever.Engine.Menus
                 }
                 else if (arg is MenuHorAlignment)
                 {
-                    _align = (arg as MenuHorAlignment?).Value;
+                    _align = (MenuHorAlignment)arg;
                 }
                 else if(arg is Color)
                 {
-                    _color = (arg as Color?).Value;
+                    _color = (Color)arg;
                 }
                 else if(arg is MessageDescription)
                 {
@@ -61,7 +61,7 @@ namespace AbyssMatchFever.Engine.Menus
             if (_text == null || _font == null || _msgDesc == null)
                 throw new ArgumentNullException("A spritefont, string, and message decription must be passed to a text watcher menu item");
 
-            _fontScale = (float)_engine.TileSize / (float)_engine.NativeTileWidth;
+            _fontScale = (float)_engine.TileSize / _engine.NativeTileWidth;
         }
 
         public override void Draw(DrawArgs drawArgs)

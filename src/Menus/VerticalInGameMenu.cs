@@ -207,7 +207,7 @@ namespace AbyssMatchFever.Engine.Menus
 				case MenuVertAlignment.Center:
 					// Centres the content height in the native viewport; content taller than the
 					// viewport gives a negative start.
-					var startY = (int)((_engine.NativeViewPortHeight - GetContentHeight()) / 2);
+					var startY = (_engine.NativeViewPortHeight - GetContentHeight()) / 2;
 					_y = startY + (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value) + (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value);
 					_drawY = _engine.ConvertVerticalNativePixelToScreen(startY + (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value) + (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value));
 					// Draw sizes are computed in native pixels, then converted to screen pixels,
@@ -256,7 +256,7 @@ namespace AbyssMatchFever.Engine.Menus
 				case MenuVertAlignment.Bottom:
 					break;
 				case MenuVertAlignment.Center:
-					var startY = (int)((_engine.NativeViewPortHeight - GetContentHeight()) / 2);
+					var startY = (_engine.NativeViewPortHeight - GetContentHeight()) / 2;
 					_y = startY + (_pixelMarginTop == null ? _pixelMargin : _pixelMarginTop.Value) + (_boarderWidthTop == null ? _boarderWidth : _boarderWidthTop.Value);
 					_drawHeight = _engine.ConvertVerticalNativePixelToScreen(GetContentHeight());
 

@@ -85,7 +85,7 @@ namespace AbyssMatchFever.Engine.StatusBar
 
             // Scales text with the tile size; for example tiles drawn at 64 against a native width
             // of 128 give a scale of 0.5.
-            _fontScale = (float)_engine.TileSize / (float)_engine.NativeTileWidth;
+            _fontScale = (float)_engine.TileSize / _engine.NativeTileWidth;
         }
 
 
