@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using System;
 
 using Microsoft.Xna.Framework;
@@ -67,7 +68,7 @@ namespace AbyssMatchFever.Engine.ActionBar
                 Color.White);
         }
 
-        public override void Message(AbyssMatchFever.Engine.EventArgs.MessagesArgs msgArgs)
+        public override void Message(MessagesArgs msgArgs)
         {
             if (msgArgs?.Args == null && msgArgs?.Args?.Length > 0)
             {   

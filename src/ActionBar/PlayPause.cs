@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using System;
 
 using Microsoft.Xna.Framework;
@@ -117,7 +118,7 @@ namespace AbyssMatchFever.Engine.ActionBar
             }
         }
 
-        public override void Click(AbyssMatchFever.Engine.TouchEvent eventArgs)
+        public override void Click(TouchEvent eventArgs)
         {
             // Only the initial press inside the button counts; moves and releases are ignored.
             if (eventArgs.TouchState == TouchLocationState.Pressed && _clickArea.Contains((eventArgs.Location)))
@@ -138,7 +139,7 @@ namespace AbyssMatchFever.Engine.ActionBar
             }
         }
 
-        public override void Message(AbyssMatchFever.Engine.EventArgs.MessagesArgs msgArgs)
+        public override void Message(MessagesArgs msgArgs)
         {
             if (msgArgs == null || msgArgs.Args == null || msgArgs.Args.Length < 1)
                 return;

@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using System;
 
 using Microsoft.Xna.Framework;
@@ -81,7 +82,7 @@ namespace AbyssMatchFever.Engine.ActionBar
             }
         }
 
-        public override void Click(AbyssMatchFever.Engine.TouchEvent eventArgs)
+        public override void Click(TouchEvent eventArgs)
         {
             // A disabled button ignores all touches until the next levelstarted.
             if (_enabled)
@@ -99,7 +100,7 @@ namespace AbyssMatchFever.Engine.ActionBar
             }
         }
 
-        public override void Message(AbyssMatchFever.Engine.EventArgs.MessagesArgs msgArgs)
+        public override void Message(MessagesArgs msgArgs)
         {
             if (msgArgs == null)
                 return;

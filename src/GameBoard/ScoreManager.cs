@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using System;
 
 namespace AbyssMatchFever.Engine.GameBoard
@@ -27,7 +28,7 @@ namespace AbyssMatchFever.Engine.GameBoard
 
         public ScoreManager(IMatchFeverEngine engine) : base(engine) { }
 
-        public override void Message(AbyssMatchFever.Engine.EventArgs.MessagesArgs msgArgs)
+        public override void Message(MessagesArgs msgArgs)
         {
             if (msgArgs == null)
                 return;

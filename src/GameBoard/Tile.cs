@@ -1,3 +1,4 @@
+using AbyssMatchFever.Engine.EventArgs;
 using System;
 
 using Microsoft.Xna.Framework;
@@ -111,7 +112,7 @@ namespace AbyssMatchFever.Engine.GameBoard
             }
         }
 
-        public override void Click(AbyssMatchFever.Engine.TouchEvent eventArgs)
+        public override void Click(TouchEvent eventArgs)
         {
             // The hit box is one tile square at the tile's screen position.
             var boundry = new Rectangle(
@@ -131,7 +132,7 @@ namespace AbyssMatchFever.Engine.GameBoard
             }
         }
 
-        public override void Message(AbyssMatchFever.Engine.EventArgs.MessagesArgs msgArgs)
+        public override void Message(MessagesArgs msgArgs)
         {
             if (msgArgs == null)
                 return;
